@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drops a translucent copy of the splash tile image at its current position.
+/// </summary>
+public class splashTile : MonoBehaviour
+{
+    public Image tile;
+    public GameObject tileTrail;
+    float spawnBuffer;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    private void SpawnTile() {
+        Image jawn = Instantiate(tileTrail, transform.position, Quaternion.identity).GetComponent<Image>();
+        jawn.sprite = tile.sprite;
+        spawnBuffer = 0;
+    }
+}
