@@ -25,7 +25,7 @@ namespace Example
         public spawner[] spawners;
         public Camera cam;
         public readonly List<GameObject> panels = new List<GameObject>();
-        static readonly string[] shapeNames = { "circle", "triangle", "square", "pentagram", "hexagon" };
+        static readonly string[] shapeNames = { "circle", "triangle", "square", "pentagram", "hexagon", "sixth shape" };
         static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
         public Game(string profileFolder, int seed)
@@ -413,7 +413,7 @@ namespace Example
             if (main == null)
                 return o.ToString();
             o.AppendLine("showing: " + string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
-            o.AppendLine("texts: " + string.Join(" | ", Engine.FindAll<TextMeshProUGUI>().Where(x => x.text != "").Select(x => x.name + " " + x.text)));
+            o.AppendLine("texts: " + string.Join(" | ", Engine.FindAll<TextMeshProUGUI>().Where(x => x.text != "").Select(x => x.gameObject.name + " " + x.text)));
             o.AppendLine("level " + (main.curLevel + 1) + "-" + (main.curSubLevel + 1) + ", score " + main.score + ", time left " + (1 - main.timeBuffer).ToString("0.00", inv)
                 + ", unlocked " + main.totalUnlocked + ", save flagged " + main.saveGame);
             o.AppendLine("menu colours " + main.menuColors[0] + " " + main.menuColors[1] + ", Detail1 " + Shader.GetGlobalColor("Detail1")
@@ -423,7 +423,7 @@ namespace Example
             if (main.gameUI.activeInHierarchy && wheelScript.tiles.Length > 0)
             {
                 o.AppendLine("wheel at " + Math.Round(wheelScript.transform.eulerAngles.z) + " degrees, slots: " + string.Join(", ",
-                    wheelScript.tiles.Select(s => s.shape + (s.set ? " set" : "") + " " + At(s.transform.position))));
+                    wheelScript.tiles.Where(s => s.gameObject.activeInHierarchy).Select(s => s.shape + (s.set ? " set" : "") + " " + At(s.transform.position))));
                 foreach (shapeTile tile in Engine.FindAll<shapeTile>())
                     o.AppendLine("tile: " + (tile.bomb ? "bomb" : tile.shape.ToString()) + " at " + At(tile.transform.position) + ", ghosts at "
                         + string.Join(" ", tile.trails.Where(g => g.rend.color.a > 0).Select(g => At(g.transform.position))));

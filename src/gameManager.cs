@@ -595,9 +595,8 @@ public class gameManager : MonoBehaviour {
         else
         {
             curSubLevel = 0;
-            // This allows curLevel to reach 5, beyond the Next button's limit of 4. bgColors,
-            // levelMusic and highscores must have an entry for it.
-            if(curLevel < 5)
+            // Levels run 0 to 4; after the last one play wraps to level 0.
+            if(curLevel < 4)
             {
                 curLevel += 1;
             }

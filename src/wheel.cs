@@ -65,6 +65,7 @@ public class wheel : MonoBehaviour
     public void Load()
     {
         currentWheel = wheels[main.curLevel];
+        currentWheel.SetActive(true);
         // The tile count is 2 plus the level, so level 3 uses 5 tiles. That wheel needs at least
         // that many children with shapeSlot.
         tiles = new shapeSlot[2 + main.curLevel];
