@@ -525,6 +525,7 @@ public class gameManager : MonoBehaviour {
         {
             // Passing with 100 or more marks the sub-level complete and saves at once.
             saveGames[curSubLevel] = true;
+            saveGame = true;
             saveScript.Save();
             continueMenu.SetActive(true);
         }
