@@ -96,6 +96,7 @@ namespace Example
             screenShake shake = camera.AddComponent<screenShake>();
             shake.shakeIntensity = .1f;
             shake.shakeDirection = Vector3.one;
+            shake.shakeDuration = .25f;
             PostEffect post = camera.AddComponent<PostEffect>();
             post.effect = new Material { name = "crack effect" };
             var bloom = camera.AddComponent<SleekRender.SleekRenderPostProcess>();
@@ -408,8 +409,11 @@ namespace Example
             var o = new StringBuilder();
             o.AppendLine("time " + Time.time.ToString("0.00", inv) + " s, time scale " + Time.timeScale.ToString("0.00", inv));
             if (splash.gameObject.activeInHierarchy)
-                o.AppendLine("splash: tile at " + At(splashTile.transform.position) + ", copies: "
-                    + Engine.FindAll<Image>().Count(i => i.gameObject.name == "tileTrail(Clone)") + "; scene 1 " + (main == null ? "loading" : "made"));
+            {
+                var copies = Engine.FindAll<Image>().Where(i => i.gameObject.name == "tileTrail(Clone)").ToList();
+                o.AppendLine("splash: tile at " + At(splashTile.transform.position) + ", " + copies.Count + " copies at "
+                    + string.Join(" ", copies.Select(c => At(c.transform.position)).Distinct()) + "; scene 1 " + (main == null ? "loading" : "made"));
+            }
             if (main == null)
                 return o.ToString();
             o.AppendLine("showing: " + string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));

@@ -64,6 +64,8 @@ public class shapeTile : MonoBehaviour
         setPart = Instantiate(setParts, transform.position, Quaternion.identity).transform;
         setPart.gameObject.SetActive(false);
         setPart.gameObject.hideFlags = HideFlags.HideInHierarchy;
+        for(int i = 0; i < 5; i++)
+            trails.Add(Instantiate(trailObj, transform.position, Quaternion.identity).GetComponent<trail>());
 
         if(Application.platform == RuntimePlatform.Android && platform != 0)
         {
@@ -323,6 +325,13 @@ public class shapeTile : MonoBehaviour
                     }
                 }
             }
+        }
+
+        // A ghost every 0.1 s; each fades in about half a second, so five are enough.
+        trailBuffer += Time.deltaTime * 10;
+        if(trailBuffer > 1) {
+            trailBuffer = 0;
+            SpawnTrail();
         }
 
         // moveDir is the last frame's displacement and aims the break particles on a crash.

@@ -19,6 +19,9 @@ public class splashTile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        spawnBuffer += Time.deltaTime * 10;
+        if(spawnBuffer > 1)
+            SpawnTile();
     }
 
     private void SpawnTile() {
