@@ -120,9 +120,10 @@ public class saveManager : MonoBehaviour {
         }
         main.bgmSlider.value = ES3.Load<float>("BGMVolume", "profile.es3");
         main.sfxSlider.value = ES3.Load<float>("SFXVolume", "profile.es3");
-        // The music source volume is set straight from the slider, while the effects volume is
-        // kept as a value on gameManager.
+        // Both volumes are kept on gameManager, which saves them; the music source plays at the
+        // loaded volume.
         main.aud.volume = main.bgmSlider.value;
+        main.bgmVolume = main.bgmSlider.value;
         main.sfxVolume = main.sfxSlider.value;
         main.postToggle.isOn = ES3.Load<bool>("Bloom", "profile.es3");
 
