@@ -19,8 +19,6 @@ namespace UnityEngine
         public string name = "";
         public HideFlags hideFlags;
 
-        public static GameObject Instantiate(GameObject original) => Engine.Clone(original);
-
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
             Engine.Clone(original, position);
 
@@ -268,7 +266,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name, private ones too, as the engine's messages and Invoke do.</summary>
-        public static void Call(MonoBehaviour b, string name, params object[] args)
+        internal static void Call(MonoBehaviour b, string name, params object[] args)
         {
             Type type = b.GetType();
             if (!methods.TryGetValue((type, name), out MethodInfo m))
@@ -305,7 +303,7 @@ namespace UnityEngine
         /// Copies an object with its components and children. Field values are copied; references
         /// into the original's hierarchy point at the copy's, and lists and arrays are new.
         /// </summary>
-        internal static GameObject Clone(GameObject original, Vector3? position = null)
+        internal static GameObject Clone(GameObject original, Vector3 position)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             bool wasBuilding = building;
@@ -323,11 +321,8 @@ namespace UnityEngine
                                     f.SetValue(pair.Value, MapValue(f.GetValue(c), map));
             }
             finally { building = wasBuilding; }
-            if (position.HasValue)
-            {
-                copy.transform.position = position.Value;
-                copy.transform.localRotationZ = 0;
-            }
+            copy.transform.position = position;
+            copy.transform.localRotationZ = 0;
             Wake(copy);
             return copy;
         }

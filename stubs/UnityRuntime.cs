@@ -161,7 +161,7 @@ namespace UnityEngine
     {
         public Dictionary<string, float> lengths = new Dictionary<string, float>();
         public Dictionary<string, string> next = new Dictionary<string, string>();
-        public string state = "";
+        string state = "";
         float time;
 
         float Length(string s) => lengths.TryGetValue(s, out float l) ? l : 1;

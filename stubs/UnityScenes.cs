@@ -17,26 +17,19 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly Dictionary<int, (string name, Action make)> scenes = new Dictionary<int, (string, Action)>();
-        static Scene active;
 
         public static void Register(int buildIndex, string name, Action make) => scenes[buildIndex] = (name, make);
-        public static Scene GetActiveScene() => active;
         public static Scene GetSceneByBuildIndex(int index) => new Scene { buildIndex = index, name = scenes[index].name };
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            active = scene;
-            return true;
-        }
+        public static bool SetActiveScene(Scene scene) => true;
 
-        /// <summary>Every object goes, then the scene is made anew and becomes the active one.</summary>
+        /// <summary>Every object goes, then the scene is made anew.</summary>
         public static void LoadScene(string name)
         {
             foreach (var s in scenes)
                 if (s.Value.name == name)
                 {
                     Engine.Clear();
-                    active = GetSceneByBuildIndex(s.Key);
                     Engine.Build(s.Value.make);
                     return;
                 }
