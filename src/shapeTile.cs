@@ -327,7 +327,7 @@ public class shapeTile : MonoBehaviour
             }
         }
 
-        // A ghost every 0.1 s; each fades in about half a second, so five are enough.
+        // About ten ghosts a second; each fades in about half a second, so five are enough.
         trailBuffer += Time.deltaTime * 10;
         if(trailBuffer > 1) {
             trailBuffer = 0;
