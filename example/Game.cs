@@ -39,9 +39,10 @@ namespace Example
             SceneManager.LoadScene("splash");
         }
 
-        static GameObject Obj(string name, Transform parent = null, bool active = true)
+        /// <summary>An object under the parent; under a UI object, or when asked, it gets a RectTransform.</summary>
+        static GameObject Obj(string name, Transform parent = null, bool active = true, bool rect = false)
         {
-            var g = new GameObject(name, parent != null && parent is RectTransform);
+            var g = new GameObject(name, rect || parent is RectTransform);
             g.transform.SetParent(parent);
             g.SetActive(active);
             return g;
@@ -54,25 +55,17 @@ namespace Example
             return g;
         }
 
-        static GameObject Ui(string name, Transform parent, bool active = true)
-        {
-            var g = new GameObject(name, true);
-            g.transform.SetParent(parent);
-            g.SetActive(active);
-            return g;
-        }
-
         static T Add<T>(string name, Transform parent, bool active = true) where T : Component, new() =>
-            Ui(name, parent, active).AddComponent<T>();
+            Obj(name, parent, active).AddComponent<T>();
 
         static AudioClip Clip(string name) => new AudioClip { name = name };
         static Sprite Art(string name) => new Sprite { name = name };
 
         void MakeSplash()
         {
-            GameObject root = Ui("splash", null);
+            GameObject root = Obj("splash", null, true, true);
             splash = root.AddComponent<splashScreen>();
-            splash.loadingWheel = (RectTransform)Ui("loadingWheel", root.transform).transform;
+            splash.loadingWheel = (RectTransform)Obj("loadingWheel", root.transform).transform;
             GameObject templates = Obj("prefabs", null, false);
             var copy = Add<Image>("tileTrail", templates.transform);
             copy.color = new Color(1, 1, 1, .3f);
@@ -136,7 +129,7 @@ namespace Example
                 main.highscores.Add(new gameManager.Highscore());
             }
 
-            Transform canvas = Ui("canvas", null).transform;
+            Transform canvas = Obj("canvas", null, true, true).transform;
             main.transition = Panel("transition", canvas);
 
             GameObject menu = Panel("mainMenu", canvas, true);
@@ -153,20 +146,20 @@ namespace Example
             {
                 if (i % 3 == 0)
                     main.rows.Add(Add<levelRow>("row" + (i / 3 + 1), select.transform));
-                GameObject button = Ui("level" + (i + 1), main.rows[i / 3].transform);
+                GameObject button = Obj("level" + (i + 1), main.rows[i / 3].transform);
                 main.levels.Add(new gameManager.Level
                 {
                     level = button.AddComponent<Button>(), progressAmount = 100, row = i / 3, speedMult = i / 3 * .25f,
-                    bonusStage = i >= 12, completionBacker = Ui("completed", button.transform, false)
+                    bonusStage = i >= 12, completionBacker = Obj("completed", button.transform, false)
                 });
             }
 
             GameObject play = main.gameUI = Panel("gameUI", canvas);
             main.scoreText = Add<TextMeshProUGUI>("score", play.transform);
             main.scoreAnim = main.scoreText.gameObject.AddComponent<Animator>();
-            main.speedMeter = (RectTransform)Ui("speedMeter", play.transform).transform;
-            main.progressMeter = (RectTransform)Ui("progressMeter", play.transform).transform;
-            main.timeBar = Ui("timeBar", play.transform).transform;
+            main.speedMeter = (RectTransform)Obj("speedMeter", play.transform).transform;
+            main.progressMeter = (RectTransform)Obj("progressMeter", play.transform).transform;
+            main.timeBar = Obj("timeBar", play.transform).transform;
             GameObject score = main.scoreDisplay = Panel("scoreDisplay", canvas);
             main.gameOverScore = Add<TextMeshProUGUI>("gameOverScore", score.transform);
             main.levelHeaders = new[] { Add<TextMeshProUGUI>("header", play.transform), Add<TextMeshProUGUI>("scoreHeader", score.transform) };
@@ -186,10 +179,10 @@ namespace Example
             main.picker = Add<Image>("pickedColor", main.colorMenu.transform);
             main.pickerScript = main.picker.gameObject.AddComponent<CUIColorPicker>();
             main.pickerScript.result = main.picker;
-            main.colorTabs = new[] { Ui("detail1Tab", main.colorMenu.transform).transform, Ui("detail2Tab", main.colorMenu.transform).transform };
+            main.colorTabs = new[] { Obj("detail1Tab", main.colorMenu.transform).transform, Obj("detail2Tab", main.colorMenu.transform).transform };
             main.colorTabs[1].position = new Vector3(2, 0, 0);
-            main.tabCursor = Ui("tabCursor", main.colorMenu.transform).transform;
-            t.resetButton = Ui("resetTutorials", settings.transform).AddComponent<Animator>();
+            main.tabCursor = Obj("tabCursor", main.colorMenu.transform).transform;
+            t.resetButton = Obj("resetTutorials", settings.transform).AddComponent<Animator>();
 
             GameObject highscore = main.highscore = Panel("highscore", canvas);
             main.HSNext = Panel("HSNext", highscore.transform, true);
