@@ -63,7 +63,9 @@ public class tutorial : MonoBehaviour
 
             ES3.Save("tutorial" + curTutorial.ToString(), true, "profile.es3");
 
-            curTutorial = 0;
+            // The steps below still act on the closed tutorial: they bring it back to page 0 and
+            // set the buttons for its next showing.
+            tutorials[curTutorial].curPage = -1;
 
             main.PlaySFX(main.wheelScript.bonusSFX);
             Time.timeScale = 1;
@@ -88,8 +90,7 @@ public class tutorial : MonoBehaviour
         }
 
 
-        // curPage may step up to pages.Length, one past the last index, and then SortPages shows
-        // no page.
+        // Closing set curPage to -1, so this steps the closed tutorial back to page 0.
         if (tutorials[curTutorial].curPage < tutorials[curTutorial].pages.Length)
         {
             tutorials[curTutorial].curPage += 1;

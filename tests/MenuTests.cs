@@ -179,5 +179,6 @@ public class MenuTests : Play
         Run("wait 1.5", "click ResetMenu", "click ResetTutoria", "click MainMenu", "wait 1.5", "click LevelMenu", "wait 0.3");
         Assert.False(t.resetMenu.activeSelf);
         Assert.True(t.tutorialRoot.activeSelf);
+        Assert.True(t.tutorials[0].pages[0].activeInHierarchy);
     }
 }
