@@ -67,7 +67,7 @@ public class shapeTile : MonoBehaviour
         for(int i = 0; i < 5; i++)
             trails.Add(Instantiate(trailObj, transform.position, Quaternion.identity).GetComponent<trail>());
 
-        if(Application.platform == RuntimePlatform.Android && platform != 0)
+        if(Application.platform == RuntimePlatform.Android && platform != 1)
         {
             platform = 1;
         }
@@ -199,6 +199,8 @@ public class shapeTile : MonoBehaviour
         if(dir == 1 && transform.position.x > right+.2f || dir == -1 && transform.position.x < left - .2f || destroy && !tossed) {
             anim.Play("tileExplode");
             wheelScript.main.tileGrabbed = false;
+            if(destroy)
+                Break();
             destroy = false;
             isSet = false;
             active = false;
@@ -206,9 +208,6 @@ public class shapeTile : MonoBehaviour
             
             transform.position = new Vector3(40, 5, 0);
             gameObject.SetActive(false);
-
-            if(destroy)
-                Break();
         }
         
         //active behavior
@@ -301,7 +300,7 @@ public class shapeTile : MonoBehaviour
                 transform.position = new Vector3(40, 5, 0);
                 gameObject.SetActive(false);
             }
-        }else if(platform == 0 && Input.GetMouseButtonDown(0) || platform == 1 && Input.GetTouch(0).phase == TouchPhase.Began) {
+        }else if(platform == 0 && Input.GetMouseButtonDown(0) || platform == 1 && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) {
             if(!wheelScript.main.tileGrabbed) {
                 // Picking up always uses the mouse position, even when the platform setting is 1.
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

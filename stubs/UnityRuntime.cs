@@ -35,6 +35,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new ArgumentException("No touch screen here.");
     }
 
