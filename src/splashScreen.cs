@@ -47,10 +47,10 @@ public class splashScreen : MonoBehaviour
     }
 
     private void enableScene(int index) {
-        // allScenes is indexed by list position, but the scene is looked up by build index; index
-        // 0 is the splash itself.
+        // allScenes is indexed by list position and loading starts at build index 1, so the scene
+        // is index + 1 (index 0 is the splash itself).
         allScenes[index].allowSceneActivation = true;
-        SceneManager.SetActiveScene(SceneManager.GetSceneByBuildIndex(index));
+        SceneManager.SetActiveScene(SceneManager.GetSceneByBuildIndex(index + 1));
     }
 
     private void OnFinishedLoadingAllScene() {
