@@ -305,7 +305,7 @@ public class gameManager : MonoBehaviour {
         if (gameUI.activeSelf)
         {
             //Visual score and background color
-            float _percentage = (float)score / (float)levels[curLevel].progressAmount;
+            float _percentage = (float)score / (float)levels[curSubLevel].progressAmount;
             // Background fades in at 20% alpha per full target, capped at 0.75. For example, score
             // 50 of 100 gives alpha 0.1.
             curBackground.color = new Color(1, 1, 1, Mathf.Clamp(_percentage * 0.2f, 0f, 0.75f));
