@@ -114,16 +114,14 @@ public class shapeTile : MonoBehaviour
 
     public void SetShape() {
         // The clamp only matters if allowedTiles is 0 or less, which would give a negative index.
-        int rr = Random.Range(0, wheelScript.allowedTiles);
+        int shapeIndex = Random.Range(0, wheelScript.allowedTiles);
         
-        if(rr > wheelScript.allowedTiles - 1) {
-            rr = wheelScript.allowedTiles - 1;
+        if(shapeIndex > wheelScript.allowedTiles - 1) {
+            shapeIndex = wheelScript.allowedTiles - 1;
         }
 
-        shape = (Shape)rr;
-        rend.sprite = wheelScript.sprites[rr];
-
-        rend.sprite = wheelScript.sprites[(int)shape];
+        shape = (Shape)shapeIndex;
+        rend.sprite = wheelScript.sprites[shapeIndex];
     }
 
     public void CheckWheel() {
@@ -145,24 +143,24 @@ public class shapeTile : MonoBehaviour
             }
 
             if(shapes.Count > 0) {
-                int ee = Random.Range(0, shapes.Count);
+                int index = Random.Range(0, shapes.Count);
                 
-                if(ee > shapes.Count - 1) {
-                    ee = shapes.Count - 1;
+                if(index > shapes.Count - 1) {
+                    index = shapes.Count - 1;
                 }
-                shape = shapes[ee];
+                shape = shapes[index];
                 rend.sprite = wheelScript.sprites[(int)shape];
             }
         }
     }
 
     public void Break() {
-        breakPart.transform.position = transform.position;
+        breakPart.position = transform.position;
         breakPart.gameObject.SetActive(true);
     }
 
     public void Set() {
-        setPart.transform.position = transform.position;
+        setPart.position = transform.position;
         setPart.gameObject.SetActive(true);
     }
 
@@ -212,34 +210,32 @@ public class shapeTile : MonoBehaviour
         
         //active behavior
         if(active && !destroy) {
-            Vector3 bruh = transform.position;
+            Vector3 fromPos = transform.position;
             Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
             if(platform == 1) {
                 pos = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0);
             }
-            Vector3 cale = Camera.main.ScreenToWorldPoint(pos); 
-            cale.z = 0;
-            transform.position =  cale;
-            Vector3 spot = bruh;
-            Vector3 spot1 = transform.position;
-            Vector3 direction = spot1 - spot;
+            Vector3 pointer = Camera.main.ScreenToWorldPoint(pos); 
+            pointer.z = 0;
+            transform.position = pointer;
+            Vector3 direction = transform.position - fromPos;
 
-            float distance = Vector3.Distance(bruh, transform.position);
+            float distance = Vector3.Distance(fromPos, transform.position);
             // The sweep from last frame's position to the pointer catches slots and the wheel rim
             // even on fast drags that would jump past them.
-            RaycastHit[] hits = Physics.SphereCastAll(bruh, .3f, direction, distance);
+            RaycastHit[] hits = Physics.SphereCastAll(fromPos, .3f, direction, distance);
 
-            bool wheel = false;
+            bool crashed = false;
 
             for(int i = 0; i < hits.Length; i++) {
                 if(hits[i].transform.tag == "Connection") {
                     connected = true;
                 }
                 if(hits[i].transform.tag == "Slot") {
-                    shapeSlot thus = hits[i].transform.GetComponent<shapeSlot>();
+                    shapeSlot slot = hits[i].transform.GetComponent<shapeSlot>();
                     // A matching shape fills the slot only if neither the tile nor the slot is
                     // already set, so each slot scores once.
-                    if(shape == thus.shape && !isSet && !thus.set) {
+                    if(shape == slot.shape && !isSet && !slot.set) {
                         isSet = true;
                         gameManager.difficulty += .05f;
                         wheelScript.bonusEnd = false;
@@ -251,31 +247,31 @@ public class shapeTile : MonoBehaviour
                         wheelScript.main.scoreAnim.Play("getPoint");
                         if(wheelScript.main.timeBuffer < 0)
                             wheelScript.main.timeBuffer = 0;
-                        thus.rend.sprite = null;
-                        thus.set = true;
-                        thus.fillBuffer = 0;
+                        slot.rend.sprite = null;
+                        slot.set = true;
+                        slot.fillBuffer = 0;
                         destroy = true;
                         transform.position = hits[i].point;
                         Set();
                     }
                     // A wrong shape, or touching the wheel body, smashes the tile unless it
                     // already scored on this sweep.
-                    if(shape != thus.shape && !isSet && !destroy) {
+                    if(shape != slot.shape && !isSet && !destroy) {
                         destroy = true;
                         transform.position = hits[i].point;
-                        wheel = true;
+                        crashed = true;
                     }
                 }
                 if(hits[i].transform.tag == "Wheel" && !isSet && !destroy) {
                     destroy = true;
                     transform.position = hits[i].point;
-                    wheel = true;
+                    crashed = true;
                 }
             }
-            if(wheel && isSet) {
-                wheel = false;
+            if(crashed && isSet) {
+                crashed = false;
             }
-            if(wheel && !isSet) {
+            if(crashed && !isSet) {
                 wheelScript.main.shakeScript.Shake(.1f, .05f, Vector3.one);
                 breakPart.eulerAngles = moveDir;
                 Break();
@@ -289,7 +285,7 @@ public class shapeTile : MonoBehaviour
             if(destroy) {
                 col.enabled = false;
                 anim.Play("tileExplode");
-                if(tossed || wheel)
+                if(tossed || crashed)
                     Break();
                 wheelScript.main.tileGrabbed = false;
                 destroy = false;
