@@ -66,9 +66,6 @@ public class saveManager : MonoBehaviour {
                 for(int i = 0; i < 5; i++) {
                     ES3.Save<int>("completed" + i, 0, "profile.es3");
                     ES3.Save<Vector3>("highscore" + l + "-" + i, main.highscores[l].scores[i], "profile.es3");    
-                    for(int j = 0; j < 3; j++) {
-                        
-                    }
                 }
             }
             for(int i = 0; i < main.saveGames.Length; i++) {
@@ -113,8 +110,7 @@ public class saveManager : MonoBehaviour {
         for(int l = 0; l < 5; l++){
             for(int i = 0; i < 5; i++) {               
                 for(int j = 0; j < 3; j++) {
-                    Vector3 jawn = ES3.Load<Vector3>("highscore" + l + "-" + i, "profile.es3");
-                    main.highscores[l].scores[i] = jawn;
+                    main.highscores[l].scores[i] = ES3.Load<Vector3>("highscore" + l + "-" + i, "profile.es3");
                 }
             }         
         }
@@ -144,34 +140,34 @@ public class saveManager : MonoBehaviour {
         for(int i = 0; i < main.saveGames.Length; i++) {
             main.saveGames[i] = ES3.Load<bool>("unlockedSub" + main.curLevel + "-" + i, "profile.es3");
         }
-        int iterator = 1;
+        int slotInGroup = 1;
         int count = 0;
-        List<int> unlockQty = new List<int>();
+        List<int> openSubLevels = new List<int>();
         // Reads 15 flags, so saveGames must have at least 15 entries. Slots go in groups of three;
         // the first two of each group are listed as 1-based numbers when unlocked, and the third
         // comes from the total count below.
         for(int i = 0; i < 15; i++) {
             if(main.saveGames[i])
                 count++;
-            if(iterator < 3 && main.saveGames[i])
-                unlockQty.Add(i + 1);
-            iterator++;
-            if(iterator > 3)
-                iterator = 1;
+            if(slotInGroup < 3 && main.saveGames[i])
+                openSubLevels.Add(i + 1);
+            slotInGroup++;
+            if(slotInGroup > 3)
+                slotInGroup = 1;
         }
         // The total count opens the third slot of each group: 2 gives 3, 4 gives 6, 6 gives 9, 12
         // gives 12. Five unlocked among slots 1, 2, 4, 5 and 7 yields 1, 2, 4, 5, 7, 3, 6.
         if(count >= 2)
-            unlockQty.Add(3);
+            openSubLevels.Add(3);
         if(count >= 4)
-            unlockQty.Add(6);
+            openSubLevels.Add(6);
         if(count >= 6)
-            unlockQty.Add(9);
+            openSubLevels.Add(9);
         if(count >= 12)
-            unlockQty.Add(12);
+            openSubLevels.Add(12);
         // With nothing unlocked, 0 is passed so UpdateSaves still receives an entry.
         if(count == 0)
-            unlockQty.Add(0);
+            openSubLevels.Add(0);
 
         // The next level opens once ten sub-levels are unlocked.
         if(count >= 10) {
@@ -182,7 +178,7 @@ public class saveManager : MonoBehaviour {
         }
         
         main.totalUnlocked = count;
-        main.UpdateSaves(unlockQty);
+        main.UpdateSaves(openSubLevels);
     }
     public void UnlockAllLevels() {
         for(int l = 0; l < 5; l++) {
