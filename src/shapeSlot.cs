@@ -22,10 +22,10 @@ public class shapeSlot : MonoBehaviour
     {
         // The shape index also indexes wheel.sprites, so that array must cover allowedTiles
         // entries.
-        int det = Random.Range(0, wheelScript.allowedTiles);
+        int shapeIndex = Random.Range(0, wheelScript.allowedTiles);
         rend = GetComponent<SpriteRenderer>();
-        shape = (shapeTile.Shape)det;
-        rend.sprite = wheelScript.sprites[det];
+        shape = (shapeTile.Shape)shapeIndex;
+        rend.sprite = wheelScript.sprites[shapeIndex];
     }
 
     // Update is called once per frame
@@ -36,12 +36,11 @@ public class shapeSlot : MonoBehaviour
             // the same frame.
             fillBuffer = 2;
             if(fillBuffer > 1) {
-                int det = Random.Range(0, wheelScript.allowedTiles);
+                int shapeIndex = Random.Range(0, wheelScript.allowedTiles);
                 rend = GetComponent<SpriteRenderer>();
-                shape = (shapeTile.Shape)det;
-                rend.sprite = wheelScript.sprites[det];
+                shape = (shapeTile.Shape)shapeIndex;
+                rend.sprite = wheelScript.sprites[shapeIndex];
                 fillBuffer = 0;
-                rend.sprite = wheelScript.sprites[(int)shape];
                 set = false;
             }
         }

@@ -25,8 +25,8 @@ public class splashTile : MonoBehaviour
     }
 
     private void SpawnTile() {
-        Image jawn = Instantiate(tileTrail, transform.position, Quaternion.identity).GetComponent<Image>();
-        jawn.sprite = tile.sprite;
+        Image copy = Instantiate(tileTrail, transform.position, Quaternion.identity).GetComponent<Image>();
+        copy.sprite = tile.sprite;
         spawnBuffer = 0;
     }
 }
