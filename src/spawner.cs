@@ -18,7 +18,7 @@ public class spawner : MonoBehaviour
     public wheel wheelScript;
     bool spawnBomb;
     public List<shapeTile> tiles;
-    int curtile;
+    int curTile;
 
     float right;
     float left;
@@ -50,8 +50,8 @@ public class spawner : MonoBehaviour
                 spawnBomb = true;
 
             if(spawnBomb && wheelScript.speedBoost != 0) {
-                Transform curtil = tiles[curtile].transform;
-                tiles[curtile].bomb = true;
+                Transform tileTransform = tiles[curTile].transform;
+                tiles[curTile].bomb = true;
                 float offset = left;
                 if(Random.Range(0,100) > 50) {
                     offset = right;
@@ -63,17 +63,17 @@ public class spawner : MonoBehaviour
                 }
                 // Random.Range with min and max reversed still returns a value between them, here
                 // -0.3..0.6.
-                curtil.position = transform.position + new Vector3(offset, Random.Range(.6f,-.3f),0);
+                tileTransform.position = transform.position + new Vector3(offset, Random.Range(.6f,-.3f),0);
                 // 4.24 is the highest y a spawned tile may take.
-                if(curtil.position.y > 4.24f) {
-                    curtil.position = new Vector3(curtil.position.x, 4.24f, 0);
+                if(tileTransform.position.y > 4.24f) {
+                    tileTransform.position = new Vector3(tileTransform.position.x, 4.24f, 0);
                 }            
-                tiles[curtile].Initiate();
-                curtil.gameObject.SetActive(true);
-                tiles[curtile].col.enabled = true;
+                tiles[curTile].Initiate();
+                tileTransform.gameObject.SetActive(true);
+                tiles[curTile].col.enabled = true;
             }
             else {
-                Transform curtil = tiles[curtile].transform;
+                Transform tileTransform = tiles[curTile].transform;
                 float offset = left;
                 if(Random.Range(0,100) > 50) {
                     offset = right;
@@ -83,17 +83,17 @@ public class spawner : MonoBehaviour
                 if(Random.Range(0, 100) < 70 && !spawnBomb) {
                     other.spawnBuffer = 0;
                 }
-                curtil.position = transform.position + new Vector3(offset, Random.Range(-.6f,.3f),0);
-                if(curtil.position.y > 4.24f) {
-                    curtil.position = new Vector3(curtil.position.x, 4.24f, 0);
+                tileTransform.position = transform.position + new Vector3(offset, Random.Range(-.6f,.3f),0);
+                if(tileTransform.position.y > 4.24f) {
+                    tileTransform.position = new Vector3(tileTransform.position.x, 4.24f, 0);
                 }            
-                tiles[curtile].Initiate();
-                curtil.gameObject.SetActive(true);
-                tiles[curtile].col.enabled = true;
+                tiles[curTile].Initiate();
+                tileTransform.gameObject.SetActive(true);
+                tiles[curTile].col.enabled = true;
             }
-            curtile++;
-            if(curtile > tiles.Count - 1) {
-                curtile = 0;
+            curTile++;
+            if(curTile > tiles.Count - 1) {
+                curTile = 0;
              }
             spawnBuffer = 0;
         }
@@ -103,7 +103,7 @@ public class spawner : MonoBehaviour
         for(int i = 0; i < 10; i++) {
             GameObject tile = Instantiate(this.tile, transform.position, Quaternion.identity);
             tile.SetActive(false);
-            tiles.Add(tile.transform.GetComponent<shapeTile>());
+            tiles.Add(tile.GetComponent<shapeTile>());
             tiles[i].wheelScript = wheelScript;
             tiles[i].col = tile.GetComponent<SphereCollider>();
             tiles[i].anim = tile.GetComponent<Animator>();
