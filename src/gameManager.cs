@@ -287,7 +287,7 @@ public class gameManager : MonoBehaviour {
             {
                 //Visual movement for selecting a color
                 if (tabCursor.position.x != colorTabs[curDetail].position.x)
-                    tabCursor.transform.position = Vector3.Lerp(tabCursor.transform.position, new Vector3(colorTabs[curDetail].transform.position.x, tabCursor.position.y, tabCursor.position.z), 3200 * Time.deltaTime / Vector3.Distance(new Vector3(colorTabs[curDetail].transform.position.x, tabCursor.position.y, tabCursor.position.z), tabCursor.transform.position));
+                    tabCursor.position = Vector3.Lerp(tabCursor.position, new Vector3(colorTabs[curDetail].position.x, tabCursor.position.y, tabCursor.position.z), 3200 * Time.deltaTime / Vector3.Distance(new Vector3(colorTabs[curDetail].position.x, tabCursor.position.y, tabCursor.position.z), tabCursor.position));
 
                 //Adjust colors using color picker
                 AdjustColors();
@@ -305,7 +305,7 @@ public class gameManager : MonoBehaviour {
         if (gameUI.activeSelf)
         {
             //Visual score and background color
-            float _percentage = (float)score / (float)levels[curSubLevel].progressAmount;
+            float _percentage = (float)score / levels[curSubLevel].progressAmount;
             // Background fades in at 20% alpha per full target, capped at 0.75. For example, score
             // 50 of 100 gives alpha 0.1.
             curBackground.color = new Color(1, 1, 1, Mathf.Clamp(_percentage * 0.2f, 0f, 0.75f));
@@ -340,7 +340,7 @@ public class gameManager : MonoBehaviour {
             if (!tutorialScript.tutorialRoot.activeSelf && !transition.activeSelf)
                 timeBuffer += Time.deltaTime * 0.025f;
 
-            timeBar.localScale = new Vector3(1 - (timeBuffer / 1), timeBar.localScale.y, 1f);
+            timeBar.localScale = new Vector3(1 - timeBuffer, timeBar.localScale.y, 1f);
             // The scoreDisplay check stops a second GameOver while the score screen is up.
             if(timeBuffer >= 1f && gameUI.activeSelf && !scoreDisplay.activeSelf)
             {
