@@ -45,9 +45,9 @@ public class tutorial : MonoBehaviour
     /// Shows the panel only. It does not set curTutorial, pause time or lay out pages the way
     /// CheckPage does.
     /// </summary>
-    public void OpenTutorial(int _page)
+    public void OpenTutorial(int _id)
     {
-        tutorials[_page].mainPage.SetActive(true);
+        tutorials[_id].mainPage.SetActive(true);
     }
     
 
@@ -59,7 +59,7 @@ public class tutorial : MonoBehaviour
         if (tutorials[curTutorial].curPage == tutorials[curTutorial].pages.Length - 1)
         {
             tutorials[curTutorial].mainPage.SetActive(false);
-            tutorialRoot.gameObject.SetActive(false);
+            tutorialRoot.SetActive(false);
 
             ES3.Save("tutorial" + curTutorial.ToString(), true, "profile.es3");
 
@@ -147,14 +147,14 @@ public class tutorial : MonoBehaviour
         }
     }
 
-    public void CheckPage(int _page)
+    public void CheckPage(int _id)
     {
         // A missing key counts as unseen, so a first launch shows every tutorial once.
-        if (ES3.KeyExists("tutorial" + _page.ToString(), "profile.es3") == false || (ES3.KeyExists("tutorial" + _page.ToString(), "profile.es3") == true && ES3.Load<bool>("tutorial" + _page.ToString(), "profile.es3") == false)) 
+        if (ES3.KeyExists("tutorial" + _id.ToString(), "profile.es3") == false || (ES3.KeyExists("tutorial" + _id.ToString(), "profile.es3") == true && ES3.Load<bool>("tutorial" + _id.ToString(), "profile.es3") == false)) 
         {
-            tutorialRoot.gameObject.SetActive(true);
-            tutorials[_page].mainPage.SetActive(true);
-            curTutorial = _page;
+            tutorialRoot.SetActive(true);
+            tutorials[_id].mainPage.SetActive(true);
+            curTutorial = _id;
             // Pauses gameplay while the tutorial is open. NextPage sets it back to 1 on close.
             Time.timeScale = 0;
             SortPages();
