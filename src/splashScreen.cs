@@ -34,7 +34,7 @@ public class splashScreen : MonoBehaviour
     private IEnumerator loadAllScene() {
         // Scenes load with activation held back, and progress stops at 0.9 until activation is
         // allowed, so 0.9 counts as loaded.
-        for(int i = 1; i < 2; i++) {
+        for(int i = 1; i <= sceneMax; i++) {
             AsyncOperation scene = SceneManager.LoadSceneAsync(i, LoadSceneMode.Additive);
             scene.allowSceneActivation = false;
             allScenes.Add(scene);
