@@ -79,8 +79,6 @@ public class wheel : MonoBehaviour
             tiles[i] = currentWheel.transform.GetChild(i).GetComponent<shapeSlot>();
         }
 
-        activeTiles = new shapeSlot[tiles.Length];
-
         // The static field now points at the same array as tiles, so other scripts see this
         // wheel's slots.
         activeTiles = tiles;
